@@ -163,6 +163,7 @@ public static class Game
         ball.whistle = whistle;
         Add<Collider2D>("Yellow Goal", "Yellow Goal");
         Add<Collider2D>("Blue Goal", "Blue Goal");
+        Add<Collider2D>("Out of Bounds", "Out of Bounds");
         Add<GravityManager>("GravityManager");
     }
 

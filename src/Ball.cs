@@ -129,7 +129,10 @@ public class Ball : MonoBehaviour
     {
         if (!slowmoTime)
         {
-            goal.text = "OUT!";
+            if (goal)
+            {
+                goal.text = "OUT!";
+            }
             audioManager.PlaySound(whistle);
             slowmoTime = true;
         }

@@ -178,6 +178,9 @@ public class JobTests
         Play("ball Yellow Goal", "wait 1.1");
         Assert.Equal("MainMenu", Scene);
         Assert.NotSame(menu, Object.FindObjectOfType<MainMenu>());
+        menu = Object.FindObjectOfType<MainMenu>();
+        Play("ball Out of Bounds", "wait 1.1");
+        Assert.NotSame(menu, Object.FindObjectOfType<MainMenu>());
     }
 
     [Fact]
