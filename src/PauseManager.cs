@@ -23,13 +23,13 @@ public class PauseManager : MonoBehaviour
     public void Pause()
     {
         paused = true;
-        ChangeSpeeed();
+        ChangeSpeed();
     }
 
     public void UnPause()
     {
         paused = false;
-        ChangeSpeeed();
+        ChangeSpeed();
     }
 
     public void Return()
@@ -37,7 +37,7 @@ public class PauseManager : MonoBehaviour
         FindObjectOfType<LevelManager>().LoadMainMenu();
     }
 
-    private void ChangeSpeeed()
+    private void ChangeSpeed()
     {
         pausePanel.SetActive(paused);
         if (paused)
